@@ -13,19 +13,19 @@ namespace Torritix.SupportAssist.Client.RestFramework
         /// Synchronous contract; failures are reported through the errorCode out parameter, so
         /// callers check it alongside the returned value.
         /// </summary>
-        TResponse GetResponse<TResponse>(string requestUri, Dictionary<string, string> requestHeaders, Dictionary<string, string> CommonReqHeaders, out string errorCode);
+        TResponse GetResponse<TResponse>(string requestUri, Dictionary<string, string> requestHeaders, Dictionary<string, string> CommonReqHeaders, out string errorCode) where TResponse : class;
 
         /// <summary>
         /// The body is sent as raw bytes, so no serialization is applied to requestDto.
         /// </summary>
-        TResponse PerformActionForFileUpload<TResponse>(EHttpRestVerb verb, string requestUri, Dictionary<string, string> requestHeaders, byte[] requestDto, Dictionary<string, string> CommonReqHeaders, out string errorCode);
+        TResponse PerformActionForFileUpload<TResponse>(EHttpRestVerb verb, string requestUri, Dictionary<string, string> requestHeaders, byte[] requestDto, Dictionary<string, string> CommonReqHeaders, out string errorCode) where TResponse : class;
 
-        TResponse PerformAction<TRequest, TResponse>(EHttpRestVerb verb, string requestUri, Dictionary<string, string> requestHeaders, TRequest requestDto, Dictionary<string, string> CommonReqHeaders, out string errorCode);
+        TResponse PerformAction<TRequest, TResponse>(EHttpRestVerb verb, string requestUri, Dictionary<string, string> requestHeaders, TRequest requestDto, Dictionary<string, string> CommonReqHeaders, out string errorCode) where TResponse : class;
 
         /// <summary>
         /// Same as the overload above but also returns an error message for display or logging.
         /// </summary>
-        TResponse PerformAction<TRequest, TResponse>(EHttpRestVerb verb, string requestUri, Dictionary<string, string> requestHeaders, TRequest requestDto, Dictionary<string, string> CommonReqHeaders, out string errorCode, out string errorMessage);
+        TResponse PerformAction<TRequest, TResponse>(EHttpRestVerb verb, string requestUri, Dictionary<string, string> requestHeaders, TRequest requestDto, Dictionary<string, string> CommonReqHeaders, out string errorCode, out string errorMessage) where TResponse : class;
 
         string PerformAction(EHttpRestVerb verb, string requestUri, Dictionary<string, string> requestHeaders, string requestBody, Dictionary<string, string> CommonReqHeaders, out string errorCode);
 
@@ -33,13 +33,13 @@ namespace Torritix.SupportAssist.Client.RestFramework
         /// The body is a list of key/value pairs rather than a dictionary, so duplicate keys and
         /// their order can be kept.
         /// </summary>
-        TResponse PerformActionForMyAccount<TResponse>(EHttpRestVerb verb, string requestUri, Dictionary<string, string> requestHeaders, List<KeyValuePair<string, string>> requestBody, Dictionary<string, string> CommonReqHeaders, out string errorCode);
+        TResponse PerformActionForMyAccount<TResponse>(EHttpRestVerb verb, string requestUri, Dictionary<string, string> requestHeaders, List<KeyValuePair<string, string>> requestBody, Dictionary<string, string> CommonReqHeaders, out string errorCode) where TResponse : class;
 
         /// <summary>
         /// Content is a prebuilt SOAP envelope string; this overload maps the reply to TResponse,
         /// while the next returns it as text.
         /// </summary>
-        TResponse PerformSoapAction<TResponse>(EHttpRestVerb verb, string requestUri, Dictionary<string, string> requestHeaders, string content, Dictionary<string, string> CommonReqHeaders, out string errorCode);
+        TResponse PerformSoapAction<TResponse>(EHttpRestVerb verb, string requestUri, Dictionary<string, string> requestHeaders, string content, Dictionary<string, string> CommonReqHeaders, out string errorCode) where TResponse : class;
 
         string PerformSoapAction(EHttpRestVerb verb, string requestUri, Dictionary<string, string> requestHeaders, string content, Dictionary<string, string> CommonReqHeaders, out string errorCode);
 

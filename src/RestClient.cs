@@ -197,7 +197,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
             {
                 _logger.Error(httpRequestException.Message);
                 errorCode = LogHttpReqExceptionAndGetErrorCode(response);
-                httpStatusCode = response.StatusCode;
+                httpStatusCode = response?.StatusCode ?? default;
             }
             catch (Exception exception)
             {
