@@ -51,18 +51,18 @@ namespace Torritix.SupportAssist.Client.RestFramework
             return services;
         }
 
-        public static async Task<DownloadResponse> DownloadFileTaskAsync(this HttpClient client, string uri, string fileName)
+        public static async Task<DownloadResponse> DownloadFileTaskAsync(this HttpClient client, string uri, string fileName, HttpMethod method = null, HttpContent content = null)
         {
             // Status starts false and the header map empty, so a failure returns no headers.
             DownloadResponse downloadRespose = new DownloadResponse() { DownloadStatus = false, ResponseHeaders = new Dictionary<string, string>() };
-            var response = await client.GetAsync(uri);
+            // Each call sends a new message, so the direct retry can send the same verb and body.
+            using var response = await client.SendAsync(new HttpRequestMessage(method ?? HttpMethod.Get, uri) { Content = content });
             if (response.IsSuccessStatusCode)
             {
                 using (var tf1 = await response.Content.ReadAsStreamAsync())
                 {
-                    // OpenWrite does not truncate: a shorter download over an existing longer file
-                    // leaves old bytes at the end.
-                    using (FileStream outputFileStream = new FileInfo(fileName).OpenWrite())
+                    // Create truncates an existing file, so no old bytes stay after a shorter download.
+                    using (FileStream outputFileStream = new FileInfo(fileName).Create())
                     {
                         await tf1.CopyToAsync(outputFileStream);
                     }

@@ -54,6 +54,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
 
             if (httpResponseMessage == null || StatusCodeList.Contains(httpResponseMessage.StatusCode))
             {
+                httpResponseMessage?.Dispose();
                 // The direct retry is not wrapped in try, so its exceptions reach the caller.
                 httpResponseMessage = await CreateHttpClient(RestFramework.Extensions.HttpClientWithoutProxy, requestHeaders).GetAsync(requestUri);
             }
@@ -82,12 +83,13 @@ namespace Torritix.SupportAssist.Client.RestFramework
                     Method = httpRequestMessage.Method,
                     Content = httpRequestMessage.Content,
                 };
+                result?.Dispose();
                 result = await GetHttpClientResponseAsync(Extensions.HttpClientWithoutProxy, newHttpRequestMessage, requestHeaders);
             }
             return result;
         }
 
-        public async Task<DownloadResponse> DownloadFileAsync(string requestUri, string fileName, Dictionary<string, string> requestHeaders)
+        public async Task<DownloadResponse> DownloadFileAsync(string requestUri, string fileName, Dictionary<string, string> requestHeaders, HttpMethod method, HttpContent content)
         {
             DownloadResponse downloadResponse = null;
             // Mutates the caller's dictionary, and the header is also sent on the direct retry.
@@ -95,7 +97,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
 
             try
             {
-                downloadResponse = await RestFramework.Extensions.DownloadFileTaskAsync(CreateHttpClient(RestFramework.Extensions.HttpClientWithProxy, requestHeaders), requestUri, fileName);
+                downloadResponse = await RestFramework.Extensions.DownloadFileTaskAsync(CreateHttpClient(RestFramework.Extensions.HttpClientWithProxy, requestHeaders), requestUri, fileName, method, content);
             }
             catch (Exception ex)
             {
@@ -105,7 +107,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
             // rewritten on the second attempt.
             if (downloadResponse == null || StatusCodeList.Contains(downloadResponse.StatusCode))
             {
-                downloadResponse = await RestFramework.Extensions.DownloadFileTaskAsync(CreateHttpClient(RestFramework.Extensions.HttpClientWithoutProxy, requestHeaders), requestUri, fileName);
+                downloadResponse = await RestFramework.Extensions.DownloadFileTaskAsync(CreateHttpClient(RestFramework.Extensions.HttpClientWithoutProxy, requestHeaders), requestUri, fileName, method, content);
             }
 
             return downloadResponse;

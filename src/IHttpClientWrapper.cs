@@ -14,6 +14,6 @@ namespace Torritix.SupportAssist.Client.RestFramework
 
         Task<HttpResponseMessage> SendAsync(HttpRequestMessage httpRequestMessage, Dictionary<string, string> requestHeaders);
 
-        Task<DownloadResponse> DownloadFileAsync(string requestUri, string fileName, Dictionary<string, string> requestHeaders);
+        Task<DownloadResponse> DownloadFileAsync(string requestUri, string fileName, Dictionary<string, string> requestHeaders, HttpMethod method, HttpContent content);
     }
 }

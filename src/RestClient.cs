@@ -281,9 +281,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
         {
             HttpResponseMessage response = null;
             TResponse responseData = default;
-            // This method starts with an empty error code, not "Unknown". An empty value therefore
-            // does not prove success when a general exception was caught.
-            errorCode = string.Empty;
+            errorCode = "Unknown";
             _logger.Debug($"PerformActionForMyAccount : {verb} for URL : {requestUri}");
             try
             {
@@ -306,6 +304,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
                 response.EnsureSuccessStatusCode();
                 responseData = JsonSerializer.Deserialize<TResponse>(response.Content.ReadAsStreamAsync().ConfigureAwait(false).
                                     GetAwaiter().GetResult(), UnescapedSerializerOption);
+                errorCode = string.Empty;
             }
             catch (HttpRequestException)
             {
@@ -714,9 +713,9 @@ namespace Torritix.SupportAssist.Client.RestFramework
                         requestMessage.Content = new StringContent(contentData);
                     }
                     LogContent(requestBody, "DownloadContent>>Request:");
-                    // The wrapper is given the URI, the target file name and the headers, and it
-                    // reports success through DownloadStatus.
-                    var responseData = await _httpClientWrapper.DownloadFileAsync(requestUri, fileName, requestHeaders);
+                    // The wrapper is given the URI, the target file name, the headers, the verb and
+                    // the body, and it reports success through DownloadStatus.
+                    var responseData = await _httpClientWrapper.DownloadFileAsync(requestUri, fileName, requestHeaders, requestMessage.Method, requestMessage.Content);
                     // The headers come from the wrapper's result whether or not the download
                     // succeeded.
                     responseHeaders = responseData.ResponseHeaders;
@@ -881,14 +880,14 @@ namespace Torritix.SupportAssist.Client.RestFramework
 
         private static ErrorMessage GetErrorDescription(string errorMessage)
         {
-            // If parsing throws, the description stays empty. A body of JSON null makes the
-            // deserialize return null, and the null check below then throws inside the try.
+            // If parsing throws, or the body is JSON null or has no description, the description
+            // becomes "Unknown", so a failure never reads as success.
             var errorResponse = new ErrorMessage { ErrorDescription = string.Empty };
             try
             {
                 _logger.Error("Web Exception occurred. Raw Message : " + errorMessage);
                 errorResponse =
-                    JsonSerializer.Deserialize<ErrorMessage>(errorMessage);
+                    JsonSerializer.Deserialize<ErrorMessage>(errorMessage) ?? errorResponse;
                 if (!string.IsNullOrEmpty(errorResponse.ErrorDescription))
                 {
                     _logger.Error("Web Exception occurred while calling API with error-code: " + errorResponse.ErrorDescription);
@@ -899,6 +898,10 @@ namespace Torritix.SupportAssist.Client.RestFramework
                 _logger.Error("Web Exception occurred while calling API. Error: " + exception.Message);
             }
 
+            if (string.IsNullOrEmpty(errorResponse.ErrorDescription))
+            {
+                errorResponse.ErrorDescription = "Unknown";
+            }
             return errorResponse;
         }
 

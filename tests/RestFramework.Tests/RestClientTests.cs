@@ -181,6 +181,10 @@ namespace Torritix.SupportAssist.Client.RestFramework.Tests
             _server.Answer("/token", HttpStatusCode.BadRequest, "{\"error\":\"invalid_grant\",\"error_description\":\"bad password\"}");
             Assert.Null(_client.PerformActionForMyAccount<Dto>(EHttpRestVerb.POST, _server.Url + "token", new(), pairs, null, out errorCode));
             Assert.Equal("bad password", errorCode);
+
+            _server.Answer("/token", HttpStatusCode.InternalServerError, "<html>failure</html>");
+            _client.PerformActionForMyAccount<Dto>(EHttpRestVerb.POST, _server.Url + "token", new(), pairs, null, out errorCode);
+            Assert.Equal("Unknown", errorCode);
         }
 
         [Fact]
@@ -200,16 +204,18 @@ namespace Torritix.SupportAssist.Client.RestFramework.Tests
         }
 
         [Fact]
-        public void DownloadContent_WritesTheFile_OrNoneOnAFailure()
+        public void DownloadContent_SendsTheVerbAndBody_AndReplacesTheFile_OrWritesNoneOnAFailure()
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
             string missingFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
             _server.Answer("/file", HttpStatusCode.OK, "file content", "X-Token", "abc");
 
+            File.WriteAllText(file, "an older and longer file content");
             try
             {
-                Dictionary<string, string> headers = _client.DownloadContent<Dto>(_server.Url + "file", file, EHttpRestVerb.GET, new(), null, out string errorCode);
+                Dictionary<string, string> headers = _client.DownloadContent(_server.Url + "file", file, EHttpRestVerb.POST, new(), new Dto { Name = "pen", Count = 3 }, out string errorCode);
                 Assert.Equal(("file content", "abc", ""), (File.ReadAllText(file), headers["X-Token"], errorCode));
+                Assert.Equal(("POST", PenJson), (_server.Requests.Single().Method, _server.Requests.Single().Text));
 
                 _client.DownloadContent<Dto>(_server.Url + "missing", missingFile, EHttpRestVerb.GET, new(), null, out errorCode);
                 Assert.Equal("Unknown", errorCode);
