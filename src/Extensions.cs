@@ -27,7 +27,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
             try
             {
                 //NOTE: Never try to create ICertificateUtility inside AddRestClient method. DONT DO IT.
-                services.TryAddSingleton<Torritix.SupportAssist.Client.SecurityHelper.ICertificateUtility, Torritix.SupportAssist.Client.SecurityHelper.CertificateUtility>();
+                services.TryAddSingleton<ICertificateUtility, CertificateUtility>();
 
                 services.AddSingleton<IRestClient, RestClient>();
 
@@ -54,39 +54,39 @@ namespace Torritix.SupportAssist.Client.RestFramework
         public static async Task<DownloadResponse> DownloadFileTaskAsync(this HttpClient client, string uri, string fileName, HttpMethod method = null, HttpContent content = null)
         {
             // Status starts false and the header map empty, so a failure returns no headers.
-            DownloadResponse downloadRespose = new DownloadResponse() { DownloadStatus = false, ResponseHeaders = new Dictionary<string, string>() };
+            DownloadResponse downloadResponse = new DownloadResponse() { DownloadStatus = false, ResponseHeaders = new Dictionary<string, string>() };
             // Each call sends a new message, so the direct retry can send the same verb and body.
             using var response = await client.SendAsync(new HttpRequestMessage(method ?? HttpMethod.Get, uri) { Content = content });
             if (response.IsSuccessStatusCode)
             {
-                using (var tf1 = await response.Content.ReadAsStreamAsync())
+                using (var contentStream = await response.Content.ReadAsStreamAsync())
                 {
                     // Create truncates an existing file, so no old bytes stay after a shorter download.
                     using (FileStream outputFileStream = new FileInfo(fileName).Create())
                     {
-                        await tf1.CopyToAsync(outputFileStream);
+                        await contentStream.CopyToAsync(outputFileStream);
                     }
-                    downloadRespose.DownloadStatus = true;
+                    downloadResponse.DownloadStatus = true;
                     if (response.Headers.Any())
                     {
                         foreach (var h in response.Headers)
                         {
                             // Keeps only the first value of multi-valued headers; content headers
                             // are not copied.
-                            downloadRespose.ResponseHeaders.Add(h.Key, h.Value.FirstOrDefault());
+                            downloadResponse.ResponseHeaders.Add(h.Key, h.Value.FirstOrDefault());
                         }
                     }
                     // Non-success responses never write the file.
-                    return downloadRespose;
+                    return downloadResponse;
                 }
             }
             else
             {
-                downloadRespose.DownloadStatus = false;
-                downloadRespose.StatusCode = response.StatusCode;
+                downloadResponse.DownloadStatus = false;
+                downloadResponse.StatusCode = response.StatusCode;
             }
 
-            return downloadRespose;
+            return downloadResponse;
         }
 
         /// <summary>
