@@ -113,7 +113,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
             // from the failed response body. Failures other than HttpRequestException leave it at
             // "Unknown".
             HttpResponseMessage response = null;
-            errorCode = "Unknown";
+            errorCode = RestFrameworkConstants.UnknownErrorCode;
             TResponse responseData = default;
             try
             {
@@ -170,7 +170,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
             HttpResponseMessage response = null;
             // Unlike the typed GET, a general exception here puts the exception message into the
             // error code.
-            errorCode = "Unknown";
+            errorCode = RestFrameworkConstants.UnknownErrorCode;
             httpStatusCode = default;
             var responseRawString = string.Empty;
             try
@@ -225,7 +225,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
             // The byte array is sent as raw content with no content type set here. The verb name
             // becomes the HTTP method.
             HttpResponseMessage response = null;
-            errorCode = "Unknown";
+            errorCode = RestFrameworkConstants.UnknownErrorCode;
             TResponse responseData = default;
             _logger.Debug($"PerformActionForFileUpload : {verb} for URL : {requestUri}");
             try
@@ -281,7 +281,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
         {
             HttpResponseMessage response = null;
             TResponse responseData = default;
-            errorCode = "Unknown";
+            errorCode = RestFrameworkConstants.UnknownErrorCode;
             _logger.Debug($"PerformActionForMyAccount : {verb} for URL : {requestUri}");
             try
             {
@@ -362,7 +362,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
             string requestBody, Dictionary<string, string> CommonReqHeaders, out string errorCode)
         {
             HttpResponseMessage response = null;
-            errorCode = "Unknown";
+            errorCode = RestFrameworkConstants.UnknownErrorCode;
             try
             {
                 requestHeaders = GetRequestHeaders(requestHeaders, CommonReqHeaders);
@@ -424,7 +424,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
             TRequest requestDto, string headerName, Dictionary<string, string> CommonReqHeaders, out string errorCode)
         {
             HttpResponseMessage response = null;
-            errorCode = "Unknown";
+            errorCode = RestFrameworkConstants.UnknownErrorCode;
             try
             {
                 requestHeaders = GetRequestHeaders(requestHeaders, CommonReqHeaders);
@@ -489,7 +489,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
             TRequest requestDto, Dictionary<string, string> CommonReqHeaders, out string errorCode)
         {
             HttpResponseMessage response = null;
-            errorCode = "Unknown";
+            errorCode = RestFrameworkConstants.UnknownErrorCode;
             var responseRawString = string.Empty;
             try
             {
@@ -524,7 +524,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
             Dictionary<string, string> requestHeaders, string requestBody, out string errorCode)
         {
             _logger.Debug($">> PerformActionAndGetResponseString - {verb} : {requestUri}");
-            errorCode = "Unknown";
+            errorCode = RestFrameworkConstants.UnknownErrorCode;
             HttpResponseMessage response = null;
             // The response object is always returned, even on failure. DownloadStatus stays false
             // unless the body, headers and status were all read.
@@ -597,7 +597,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
             HttpResponseMessage response = null;
             _logger.Debug(">> PerformSoapAction(StringContent) - " + verb.ToString() + " : " + requestUri);
             string result = string.Empty;
-            errorCode = "Unknown";
+            errorCode = RestFrameworkConstants.UnknownErrorCode;
             try
             {
                 requestHeaders = GetRequestHeaders(requestHeaders, CommonReqHeaders);
@@ -688,7 +688,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
             EHttpRestVerb verb, Dictionary<string, string> requestHeaders, TRequest requestBody, out string errorCode, bool jsonSerialize = true)
         {
             HttpResponseMessage response = null;
-            errorCode = "Unknown";
+            errorCode = RestFrameworkConstants.UnknownErrorCode;
             // Out parameters cannot be used inside a lambda. The lambda therefore writes this
             // local, and it is copied to the error code after the wait.
             string responseErrorCode = errorCode;
@@ -758,9 +758,9 @@ namespace Torritix.SupportAssist.Client.RestFramework
         {
             var configurationRoot = RestFrameworkConstants.GetConfigurationRoot();
             // add default user-agent if not specified in headers
-            if (!requestHeaders.ContainsKey("User-Agent"))
+            if (!requestHeaders.ContainsKey(RestFrameworkConstants.UserAgentHeaderKey))
             {
-                _ = client.DefaultRequestHeaders.TryAddWithoutValidation("User-Agent", string.Format(ApplicationProperties.UserAgentValue,
+                _ = client.DefaultRequestHeaders.TryAddWithoutValidation(RestFrameworkConstants.UserAgentHeaderKey, string.Format(ApplicationProperties.UserAgentValue,
                     EnumUtility<EProjectType>.TryParse(configurationRoot["Project"], EProjectType.Client)));
             }
         }
@@ -873,7 +873,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
             // code becomes "Unknown".
             if (errorResponse == null || string.IsNullOrEmpty(errorResponse.Code))
             {
-                errorResponse = new ErrorResponse {Code = "Unknown"};
+                errorResponse = new ErrorResponse {Code = RestFrameworkConstants.UnknownErrorCode};
             }
             return errorResponse;
         }
@@ -900,7 +900,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
 
             if (string.IsNullOrEmpty(errorResponse.ErrorDescription))
             {
-                errorResponse.ErrorDescription = "Unknown";
+                errorResponse.ErrorDescription = RestFrameworkConstants.UnknownErrorCode;
             }
             return errorResponse;
         }
@@ -1031,7 +1031,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
         {
             TResponse responseData = default;
             HttpResponseMessage response = null;
-            errorCode = "Unknown";
+            errorCode = RestFrameworkConstants.UnknownErrorCode;
             errorMessage = string.Empty;
             try
             {
