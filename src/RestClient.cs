@@ -43,7 +43,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
             _appConfiguration = restConfigurationRoot.Configuration;
         }
 
-        public ConnectivityResponse CheckNetworkConnectivity(string requestUri, HttpMethod? httpMethod, Dictionary<string, string> requestHeaders)
+        public ConnectivityResponse CheckNetworkConnectivity(string requestUri, HttpMethod httpMethod, Dictionary<string, string> requestHeaders)
         {
             var connectivityResponse = new ConnectivityResponse();
             HttpResponseMessage response = null;
@@ -790,7 +790,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
                 // missing, empty or non-boolean value turns it off.
                 string rawValue = _appConfiguration["EnableWebRequestLogging"];
 
-                if (!bool.TryParse(rawValue, out bool isChildInstanceLoggingEnabled) || !isChildInstanceLoggingEnabled)
+                if (!bool.TryParse(rawValue, out bool isWebRequestLoggingEnabled) || !isWebRequestLoggingEnabled)
                 {
                     return;
                 }
