@@ -34,7 +34,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
 
         private static JsonSerializerOptions UnescapedSerializerOption => new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
-        private readonly Microsoft.Extensions.Configuration.IConfigurationRoot _appConfiguration;
+        private readonly IConfigurationRoot _appConfiguration;
 
         public RestClient(IHttpClientFactory httpClientFactory, IRestConfigurationRoot restConfigurationRoot, IHttpClientWrapper httpClientWrapper)
         {
@@ -858,7 +858,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
                 // tried as the alternate shape.
                 errorResponse =
                     JsonSerializer.Deserialize<ErrorResponse>(errorMessage);
-                errorResponse = GetAzureErrorResponseIfRestApiErrorResponseIsNull(errorResponse, errorMessage);
+                errorResponse = GetAzureErrorResponseIfRestApiErrorCodeIsEmpty(errorResponse, errorMessage);
                 if (!string.IsNullOrEmpty(errorResponse.Code))
                 {
                     _logger.Error($"Web Exception occurred while calling API with error-code: {errorResponse.Code}");
@@ -905,9 +905,8 @@ namespace Torritix.SupportAssist.Client.RestFramework
             return errorResponse;
         }
 
-        private static ErrorResponse GetAzureErrorResponseIfRestApiErrorResponseIsNull(ErrorResponse error, string receivedErrorMessage)
+        private static ErrorResponse GetAzureErrorResponseIfRestApiErrorCodeIsEmpty(ErrorResponse restApiErrorResponse, string receivedErrorMessage)
         {
-            var restApiErrorResponse = error;
             // The fallback runs only when the first parse produced an object with an empty code.
             // Then the alternate shape's StatusCode, Message and ActivityId are copied in. For
             // example, a body with no Code but StatusCode "404" yields Code "404".
