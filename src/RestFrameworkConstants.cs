@@ -19,9 +19,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
 
             // The file is required, so Build throws when it is missing; every call re-reads it
             // from disk.
-            var configurationRoot = configurationBuilder.AddJsonFile("applicationSettings.json").Build();
-
-            return configurationRoot;
+            return configurationBuilder.AddJsonFile("applicationSettings.json").Build();
         }
     }
 }
