@@ -45,7 +45,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
 
             try
             {
-                httpResponseMessage = await CreateHttpClient(RestFramework.Extensions.HttpClientWithProxy, requestHeaders).GetAsync(requestUri);
+                httpResponseMessage = await CreateHttpClient(Extensions.HttpClientWithProxy, requestHeaders).GetAsync(requestUri);
             }
             catch (Exception ex)
             {
@@ -56,7 +56,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
             {
                 httpResponseMessage?.Dispose();
                 // The direct retry is not wrapped in try, so its exceptions reach the caller.
-                httpResponseMessage = await CreateHttpClient(RestFramework.Extensions.HttpClientWithoutProxy, requestHeaders).GetAsync(requestUri);
+                httpResponseMessage = await CreateHttpClient(Extensions.HttpClientWithoutProxy, requestHeaders).GetAsync(requestUri);
             }
 
             return httpResponseMessage;
@@ -97,7 +97,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
 
             try
             {
-                downloadResponse = await RestFramework.Extensions.DownloadFileTaskAsync(CreateHttpClient(RestFramework.Extensions.HttpClientWithProxy, requestHeaders), requestUri, fileName, method, content);
+                downloadResponse = await Extensions.DownloadFileTaskAsync(CreateHttpClient(Extensions.HttpClientWithProxy, requestHeaders), requestUri, fileName, method, content);
             }
             catch (Exception ex)
             {
@@ -107,7 +107,7 @@ namespace Torritix.SupportAssist.Client.RestFramework
             // rewritten on the second attempt.
             if (downloadResponse == null || StatusCodeList.Contains(downloadResponse.StatusCode))
             {
-                downloadResponse = await RestFramework.Extensions.DownloadFileTaskAsync(CreateHttpClient(RestFramework.Extensions.HttpClientWithoutProxy, requestHeaders), requestUri, fileName, method, content);
+                downloadResponse = await Extensions.DownloadFileTaskAsync(CreateHttpClient(Extensions.HttpClientWithoutProxy, requestHeaders), requestUri, fileName, method, content);
             }
 
             return downloadResponse;
